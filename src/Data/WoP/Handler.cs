@@ -31,7 +31,7 @@ namespace WoPTranslator.Data.WoP
                     // The file name without path and extension becomes the race key, e.g.
                     // Data\WoP\Menschen.txt gives "Menschen".
                     string key = file.Replace(".txt", "");
-                    key = key.Substring(key.LastIndexOf("\\") + 1);
+                    key = Path.GetFileName(key);
                     this.Data.Add(key, l);
                 }
                 result = true;
