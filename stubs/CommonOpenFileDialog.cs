@@ -6,20 +6,20 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 {
     public enum CommonFileDialogResult
     {
-        None,
         Ok,
         Cancel
     }
 
     public class CommonOpenFileDialog
     {
-        public string Title { get; set; }
+        private string _title;
+
         public bool IsFolderPicker { get; set; }
         public string FileName { get; private set; }
 
         public CommonOpenFileDialog(string title)
         {
-            this.Title = title;
+            this._title = title;
             this.FileName = "";
         }
 
@@ -27,7 +27,7 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         {
             using (var dialog = new FolderBrowserDialog())
             {
-                dialog.Description = this.Title;
+                dialog.Description = this._title;
                 if (dialog.ShowDialog() != DialogResult.OK)
                     return CommonFileDialogResult.Cancel;
                 this.FileName = dialog.SelectedPath;
