@@ -85,6 +85,8 @@ namespace WoPTranslator
         private void lstClass_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             this.lstSpells.Items.Clear();
+            if (this.lstCircle.SelectedItem != null)
+                this.UpdateCircle();
             this.lstCircle.IsEnabled = true;
         }
 

@@ -24,6 +24,19 @@ namespace WoPTranslator.Tests
             Assert.That(hSpells.LoadSpells(), Is.True);
             Assert.That(hSpells.Data.Spells["Kundiger"].Select((x) => x.Circle), Is.EqualTo(new[] { 1, 2, 3 }));
             Assert.That(hSpells.Data.Spells["Astralmagier"].Select((x) => x.Circle), Is.EqualTo(new[] { 4, 5, 6, 7, 8 }));
+
+            // A friendly-names file ending with a newline, as editors save it.
+            string names = AppDomain.CurrentDomain.BaseDirectory + Path.Combine("Data", "Spells", "FriendlyNames.txt");
+            string shipped = File.ReadAllText(names);
+            try
+            {
+                File.WriteAllText(names, shipped + Environment.NewLine);
+                Assert.That(() => new Handler(), Throws.Nothing);
+            }
+            finally
+            {
+                File.WriteAllText(names, shipped);
+            }
         }
 
         [Test]

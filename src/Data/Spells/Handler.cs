@@ -35,9 +35,9 @@ namespace WoPTranslator.Data.Spells
         {
             var root = AppDomain.CurrentDomain.BaseDirectory;
             var path = @"Data\Spells\";
-            List<string> l = File.ReadAllText(root + path + "FriendlyNames.txt").Split(new string[] { Environment.NewLine }, StringSplitOptions.None).ToList();
-            // Each line has the form "suffix;Class name"; a line without a semicolon or a repeated
-            // suffix throws here, and the constructor does not catch it.
+            List<string> l = File.ReadAllText(root + path + "FriendlyNames.txt").Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            // Each non-empty line has the form "suffix;Class name"; a line without a semicolon or a
+            // repeated suffix throws here, and the constructor does not catch it.
             this._classNames = l.Select(x => x.Split(';')).ToDictionary(x => x[0], x => x[1]);
         }
 
@@ -174,9 +174,7 @@ namespace WoPTranslator.Data.Spells
                 }).Substring(parse.Length).Split(',').ToList().Select(int.Parse).ToList();
 
                 parse = "MANAUSE=";
-                // Matches "MANAUSE=" anywhere in the line but cuts a fixed length from the start,
-                // so the key must begin the line.
-                var mana = sSpell.Find((m) => m.Contains(parse)).Substring(parse.Length);
+                var mana = sSpell.Find((m) => m.StartsWith(parse, StringComparison.Ordinal)).Substring(parse.Length);
                 spell.ManaUse = int.Parse(mana);
                 //Circle will be done automatically
 
