@@ -102,7 +102,7 @@ namespace WoPTranslator
             int circle = this.GetCircle();
             string sClass = this.GetClass();
 
-            foreach (Spell spell in this.m_hSpells.Data.Spells[sClass].FindAll((x) => x.Circle == circle).ToList())
+            foreach (Spell spell in this.m_hSpells.Data.Spells[sClass].FindAll((x) => x.Circle == circle))
                 this.lstSpells.Items.Add(spell.Name);
         }
 

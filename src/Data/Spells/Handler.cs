@@ -50,7 +50,7 @@ namespace WoPTranslator.Data.Spells
             string file = path + @"\klassen\magier\";
             try
             {
-                foreach (string s in Directory.EnumerateFiles(file, "spells_*.scp").ToList())
+                foreach (string s in Directory.EnumerateFiles(file, "spells_*.scp"))
                 {
                     // Special-request and NPC spell files are skipped even if they have a friendly
                     // name.
@@ -66,7 +66,7 @@ namespace WoPTranslator.Data.Spells
                     List<string> l = File.ReadAllText(s).Split(new string[] { Environment.NewLine }, StringSplitOptions.None).ToList();
 
                     List<Spell> spells = new List<Spell>();
-                    List<string> spellIndexes = l.FindAll(IsSpellIndex).ToList();
+                    List<string> spellIndexes = l.FindAll(IsSpellIndex);
                     for(int i = 0; i < spellIndexes.Count; i++)
                     {
                         List<string> lSpells = new List<string>();
@@ -86,7 +86,7 @@ namespace WoPTranslator.Data.Spells
                         }
                         lSpells.AddRange(l.GetRange(iStart, iEnd - iStart));
 
-                        Spell sp = new Spell();
+                        Spell sp;
                         // Blocks missing NAME, RUNES or MANAUSE, or holding non-numeric values,
                         // are dropped silently.
                         if (this.GenerateSpell(lSpells, out sp))
@@ -171,7 +171,7 @@ namespace WoPTranslator.Data.Spells
                 spell.Runes = sSpell.Find((x) =>
                 {
                     return x.StartsWith(parse, StringComparison.Ordinal);
-                }).Substring(parse.Length).Split(',').ToList().Select(int.Parse).ToList();
+                }).Substring(parse.Length).Split(',').Select(int.Parse).ToList();
 
                 parse = "MANAUSE=";
                 var mana = sSpell.Find((m) => m.StartsWith(parse, StringComparison.Ordinal)).Substring(parse.Length);

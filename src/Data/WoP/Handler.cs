@@ -23,7 +23,7 @@ namespace WoPTranslator.Data.WoP
             try
             {
                 //Walk all files
-                foreach (string file in Directory.EnumerateFiles(path, "*.txt").ToList())
+                foreach (string file in Directory.EnumerateFiles(path, "*.txt"))
                 {
                     // Each line's position is the rune's index: line 1 holds rune 1 in every race
                     // file, which is what makes translation by index work.
